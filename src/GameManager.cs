@@ -237,7 +237,7 @@ public class GameManager : MonoBehaviour {
 	//是否人物已解除
 	public bool IsUnLockById(string id)
 	{
-		if (characterData != null && characterData[id].Equals("True")) {
+		if (characterData != null && characterData[id].ToString().Equals("True")) {
 			return true;
 		}
 		return false;

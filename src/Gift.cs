@@ -10,6 +10,7 @@ public class Gift : MonoBehaviour {
 	Vector3 mHole = new Vector3(0, -6.5f, 0);
 	// Use this for initialization
 	void Start () {
+		StartCoroutine (DropOnGround ());
 	}
 	
 	IEnumerator DropOnGround()

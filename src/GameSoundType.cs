@@ -1,0 +1,7 @@
+public enum GameSoundType {
+	TapTapStart,
+	CoinDown,
+	GetCoin,
+	CoinInHole,
+	FootStep
+}

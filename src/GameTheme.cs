@@ -1,0 +1,7 @@
+public enum GameTheme {
+	ThemeCommon,
+	ThemeChristmas,
+	ThemeDesert,
+	ThemeBeach1,
+	ThemeBeach2
+}
