@@ -37,7 +37,7 @@ public class JobTests {
 		GameManager game = Load(() => { PlayerPrefs.SetInt("Coin", 7); PlayerPrefs.SetInt("SoundOff", 1); });
 		Equal(GameState.GameReady, game.mGameState);
 		True(game.menuPanel.gameObject.activeSelf);
-		Equal(-4.8f, game.GetPlayerCtrl().transform.position.y);
+		Equal(new Vector3(0, -4.8f), game.GetPlayerCtrl().transform.position);
 		Equal("7", game.coinLabel.text);
 		False(Camera.main.GetComponent<AudioListener>().enabled);
 		Equal(-19, GameManager.ScreenLeft, 0);
@@ -78,6 +78,7 @@ public class JobTests {
 		Run(2);
 		True(left.position.x > leftX && right.position.x < rightX && right.localPosition.x > legX);
 		NotNull(right.Find("Foot").Find("FootDust"));
+		True(left.Find("shadow").localScale.x > 0 && right.Find("shadow").localScale.x < 0);
 		while (right) {
 			legX = right.localPosition.x;
 			Run(1 / 60f);
@@ -164,6 +165,7 @@ public class JobTests {
 		Equal(GameState.GameFail, game.mGameState);
 		Equal(games + 1, GameManager.GameCount);
 		False(game.gamePanel.gameObject.activeSelf);
+		True(game.endPanel.gameObject.activeSelf);
 		Equal("2", game.endPanel.scoreLabel.text);
 		Equal("2", game.endPanel.highScoreLabel.text);
 		Equal(2, PlayerPrefs.GetInt("HighScore"));
