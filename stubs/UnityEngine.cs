@@ -105,7 +105,7 @@ namespace UnityEngine {
 			prefab.build = build;
 			return prefab;
 		}
-		public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+		internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		public void SetActive(bool value) => activeSelf = value;
 		public T AddComponent<T>() where T : Component, new() {
 			T c = new T { gameObject = this };
