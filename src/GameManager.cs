@@ -74,7 +74,7 @@ public class GameManager : MonoBehaviour {
 		QualitySettings.vSyncCount = 0;
 		if(mBlackFade != null && GameObject.Find("BlackFade") == null)
 		{
-			GameObject obj = Instantiate(mBlackFade) as GameObject;
+			GameObject obj = Instantiate(mBlackFade);
 			obj.name = "BlackFade";
 		}
 	}
@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour {
 	{
 		if (mPlayer != null)
 			Destroy (mPlayer.gameObject);
-		mPlayer = Instantiate (characterPrefabs [mCurrentCharId]) as PlayerControl;
+		mPlayer = Instantiate (characterPrefabs [mCurrentCharId]);
 		mPlayer.transform.parent = transform;
 		mPlayer.transform.position = Vector3.zero + new Vector3 (0, -4.8f, 0);
 		mPlayer.InitShadow ();
@@ -128,9 +128,9 @@ public class GameManager : MonoBehaviour {
 
 	public void SetMonster(GameObject mon)
 	{
-		Vector2 return_pos = UnityEngine.Random.insideUnitCircle.normalized * (float)rote;
+		Vector2 return_pos = UnityEngine.Random.insideUnitCircle.normalized * rote;
 		Vector3 start_pos = mPlayer.transform.position + new Vector3 (return_pos.x, 0, return_pos.y);
-		GameObject enemy = Instantiate(mon, start_pos, Quaternion.identity) as GameObject;
+		GameObject enemy = Instantiate(mon, start_pos, Quaternion.identity);
 		enemy.transform.LookAt (mPlayer.transform);
 
 	}

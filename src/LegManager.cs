@@ -47,16 +47,16 @@ public class LegManager : MonoBehaviour {
 				{
 					if(Random.Range(0,2) < 1)
 					{
-						BodyMove body = (Instantiate(useLegs[Random.Range(0,useLegs.Length)],
+						BodyMove body = Instantiate(useLegs[Random.Range(0,useLegs.Length)],
 						                              spawnLeftPoint.position + new Vector3(Random.Range(0,6) - 3,0,0),
-		           								  spawnLeftPoint.rotation) as GameObject).GetComponent<BodyMove>();
+		           								  spawnLeftPoint.rotation).GetComponent<BodyMove>();
 						body.isLeft = true;
 					}
 					else
 					{
-						BodyMove body =(Instantiate(useLegs[Random.Range(0,useLegs.Length)],
+						BodyMove body = Instantiate(useLegs[Random.Range(0,useLegs.Length)],
 						                             spawnRightPoint.position + new Vector3(Random.Range(0,6) - 3,0,0),
-						                            spawnRightPoint.rotation) as GameObject).GetComponent<BodyMove>();
+						                            spawnRightPoint.rotation).GetComponent<BodyMove>();
 						body.isLeft = false;
 					}
 					spwanIndex += 1;
@@ -64,29 +64,29 @@ public class LegManager : MonoBehaviour {
 			else{
 				if(Random.Range(0,5) < 2)
 				{
-					BodyMove l = (Instantiate(useLegs[Random.Range(0,useLegs.Length)],
+					BodyMove l = Instantiate(useLegs[Random.Range(0,useLegs.Length)],
 					                          spawnLeftPoint.position + new Vector3(Random.Range(0,6) - 3,0,0),
-				                              spawnLeftPoint.rotation) as GameObject).GetComponent<BodyMove>();
+				                              spawnLeftPoint.rotation).GetComponent<BodyMove>();
 					l.isLeft = true;
 					spwanIndex ++;
 					yield return new WaitForSeconds(Random.Range(0f,2f));
-					BodyMove r =(Instantiate(useLegs[Random.Range(0,useLegs.Length)],
+					BodyMove r = Instantiate(useLegs[Random.Range(0,useLegs.Length)],
 					                                 spawnRightPoint.position + new Vector3(Random.Range(0,6) - 3,0,0),
-					                                 spawnRightPoint.rotation) as GameObject).GetComponent<BodyMove>();
+					                                 spawnRightPoint.rotation).GetComponent<BodyMove>();
 					r.isLeft = false;
 					spwanIndex += 1;
 				}
 				else
 				{
-					BodyMove r = (Instantiate(useLegs[Random.Range(0,useLegs.Length)],
+					BodyMove r = Instantiate(useLegs[Random.Range(0,useLegs.Length)],
 					                          spawnRightPoint.position + new Vector3(Random.Range(0,6) - 3,0,0),
-					                          spawnRightPoint.rotation) as GameObject).GetComponent<BodyMove>();
+					                          spawnRightPoint.rotation).GetComponent<BodyMove>();
 					r.isLeft = false;
 					spwanIndex ++;
 					yield return new WaitForSeconds(Random.Range(0f,2f));
-					BodyMove l = (Instantiate(useLegs[Random.Range(0,useLegs.Length)],
+					BodyMove l = Instantiate(useLegs[Random.Range(0,useLegs.Length)],
 					                                  spawnLeftPoint.position + new Vector3(Random.Range(0,6) - 3,0,0),
-				                                      spawnLeftPoint.rotation) as GameObject).GetComponent<BodyMove>();
+				                                      spawnLeftPoint.rotation).GetComponent<BodyMove>();
 					l.isLeft = true;
 					spwanIndex += 1;
 				}

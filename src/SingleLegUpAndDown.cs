@@ -75,7 +75,7 @@ public class SingleLegUpAndDown : MonoBehaviour {
 	void moveUpEnd () {
 		if(particleFootDust)
 		{
-			GameObject dust = Instantiate(particleFootDust,transform) as GameObject; 
+			GameObject dust = Instantiate(particleFootDust,transform);
 			dust.transform.localPosition = new Vector3(0.3f,-4,0);
 		}
 		if(Mathf.Abs(transform.position.x) < 25)
