@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour {
 	}
 	private int score = 0;
 	public static int Score{
-		set{ Instance.score = value; Instance.gamePanel.UpdateScoreLable(value);}
+		set{ Instance.score = value; Instance.gamePanel.UpdateScoreLabel(value);}
 		get{ return Instance.score;}
 	}
 	private int coin = 0;
@@ -81,7 +81,7 @@ public class GameManager : MonoBehaviour {
 	void Start () {
 		Initialize ();
 	}
-	float rote = 10;
+	float monsterSpawnDistance = 10;
 	private void Initialize()
 	{
 		ScreenLeft = Camera.main.ScreenToWorldPoint(Vector3.zero).x;
@@ -128,8 +128,8 @@ public class GameManager : MonoBehaviour {
 
 	public void SetMonster(GameObject mon)
 	{
-		Vector2 return_pos = UnityEngine.Random.insideUnitCircle.normalized * rote;
-		Vector3 start_pos = mPlayer.transform.position + new Vector3 (return_pos.x, 0, return_pos.y);
+		Vector2 spawn_offset = UnityEngine.Random.insideUnitCircle.normalized * monsterSpawnDistance;
+		Vector3 start_pos = mPlayer.transform.position + new Vector3 (spawn_offset.x, 0, spawn_offset.y);
 		GameObject enemy = Instantiate(mon, start_pos, Quaternion.identity);
 		enemy.transform.LookAt (mPlayer.transform);
 

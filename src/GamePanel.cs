@@ -12,7 +12,7 @@ public class GamePanel : MonoBehaviour {
 		gameObject.SetActive (false);
 	}
 
-	public void UpdateScoreLable (int score) {
+	public void UpdateScoreLabel (int score) {
 		scoreLabel.text = score + string.Empty;
 	}
 }

@@ -16,7 +16,7 @@ public class LegManager : MonoBehaviour {
 	[HideInInspector]
 	public float legStepSecond = 0.6f;
 
-	private int spwanIndex = 0;
+	private int spawnIndex = 0;
 	GameObject[] useLegs;
 	void Awake(){
 		Instance = this;
@@ -36,14 +36,14 @@ public class LegManager : MonoBehaviour {
 	{
 		yield return new WaitForSeconds (spawnDelay);
 		while (true) {
-			if(spwanIndex != 0 && spwanIndex % 4 == 0 &&spawnTime > 2.8f)
+			if(spawnIndex != 0 && spawnIndex % 4 == 0 &&spawnTime > 2.8f)
 			{
 				spawnTime -= 0.8f;
 				if(legStepSecond > 1.05f)
 					legStepSecond -= 0.15f;
 			}
 			
-			if(spwanIndex < 2)
+			if(spawnIndex < 2)
 				{
 					if(Random.Range(0,2) < 1)
 					{
@@ -59,7 +59,7 @@ public class LegManager : MonoBehaviour {
 						                            spawnRightPoint.rotation).GetComponent<BodyMove>();
 						body.isLeft = false;
 					}
-					spwanIndex += 1;
+					spawnIndex += 1;
 				}
 			else{
 				if(Random.Range(0,5) < 2)
@@ -68,13 +68,13 @@ public class LegManager : MonoBehaviour {
 					                          spawnLeftPoint.position + new Vector3(Random.Range(0,6) - 3,0,0),
 				                              spawnLeftPoint.rotation).GetComponent<BodyMove>();
 					l.isLeft = true;
-					spwanIndex ++;
+					spawnIndex ++;
 					yield return new WaitForSeconds(Random.Range(0f,2f));
 					BodyMove r = Instantiate(useLegs[Random.Range(0,useLegs.Length)],
 					                                 spawnRightPoint.position + new Vector3(Random.Range(0,6) - 3,0,0),
 					                                 spawnRightPoint.rotation).GetComponent<BodyMove>();
 					r.isLeft = false;
-					spwanIndex += 1;
+					spawnIndex += 1;
 				}
 				else
 				{
@@ -82,13 +82,13 @@ public class LegManager : MonoBehaviour {
 					                          spawnRightPoint.position + new Vector3(Random.Range(0,6) - 3,0,0),
 					                          spawnRightPoint.rotation).GetComponent<BodyMove>();
 					r.isLeft = false;
-					spwanIndex ++;
+					spawnIndex ++;
 					yield return new WaitForSeconds(Random.Range(0f,2f));
 					BodyMove l = Instantiate(useLegs[Random.Range(0,useLegs.Length)],
 					                                  spawnLeftPoint.position + new Vector3(Random.Range(0,6) - 3,0,0),
 				                                      spawnLeftPoint.rotation).GetComponent<BodyMove>();
 					l.isLeft = true;
-					spwanIndex += 1;
+					spawnIndex += 1;
 				}
 			}
 			yield return new WaitForSeconds (spawnTime);
