@@ -54,9 +54,6 @@ public class GameManager : MonoBehaviour {
 	private int coin = 0;
 	public static int Coin{
 		set{ 
-			if(Instance.coin != value)
-			{
-			}
 			Instance.coin = value;
 			Instance.coinLabel.text = Coin + string.Empty;}
 		get{ return Instance.coin;}
@@ -108,7 +105,7 @@ public class GameManager : MonoBehaviour {
 			Destroy (mPlayer.gameObject);
 		mPlayer = Instantiate (characterPrefabs [mCurrentCharId]);
 		mPlayer.transform.parent = transform;
-		mPlayer.transform.position = Vector3.zero + new Vector3 (0, -4.8f, 0);
+		mPlayer.transform.position = new Vector3 (0, -4.8f, 0);
 		mPlayer.InitShadow ();
 	}
 	//鍵盤，滑鼠控制事件
@@ -199,8 +196,8 @@ public class GameManager : MonoBehaviour {
 		mCurrentCharId = PlayerPrefs.GetString("CurrentCharId","001");
 		Coin = PlayerPrefs.GetInt ("Coin", 0);
 		HighScore = PlayerPrefs.GetInt ("HighScore", 0);
-		SoundOff = PlayerPrefs.GetInt ("SoundOff",0) > 0 ? true : false;
-		BatterySave = PlayerPrefs.GetInt ("BatterySave",0) > 0 ? true : false;
+		SoundOff = PlayerPrefs.GetInt ("SoundOff",0) > 0;
+		BatterySave = PlayerPrefs.GetInt ("BatterySave",0) > 0;
 
 		if (!SoundOff) {
 			Camera.main.GetComponent<AudioListener> ().enabled = true;
