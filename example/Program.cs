@@ -1,6 +1,6 @@
 // Starts the game as the Unity player would: loads level 0, runs frames, presses a key, moves the player, and
 // reports the contacts that the physics engine would, printing what a player would see after each step.
-// dotnet run --project example[pickups to carry, 1 by default]
+// dotnet run --project example [pickups to carry, 1 by default]
 using System;
 using System.Linq;
 using UnityEngine;
